@@ -29,7 +29,7 @@ public static class Program
     {
         UIPlayDlg dlg = LoadScene();
         UIPlayTimer timer = dlg.playTimer;
-        Say("time bar: star marker at x {0}, trap icon at x {1}", timer.imgStar.transform.localPosition.x, s_scene.logic.curSelectDataList[0].icon.transform.localPosition.x);
+        Say("time bar: star marker at x {0:0}, trap icon at x {1:0}", timer.imgStar.transform.localPosition.x, s_scene.logic.curSelectDataList[0].icon.transform.localPosition.x);
         for (int i = 0; i < dlg.missionSlotList.Length; i++)
             Say("mission slot {0}: {1} swinging, at {2:0} degrees", i, dlg.missionSlotList[i].model.name, Yaw(dlg.missionSlotList[i].model.transform.localRotation));
         Frames(1.0f);

@@ -25,10 +25,9 @@ public class UIMsgBoxMgr : MonoSingletonBase<UIMsgBoxMgr>
         loading.SetActive(false);
     }
 
-    public UIMsgBox OpenMsgBox(string _text, UIMsgBox.eBTN_TYPE _btnType, eMSG_BOX_TYPE _type, UnityAction _ok, UnityAction _cancel, string _title)
+    public void OpenMsgBox(string _text, UIMsgBox.eBTN_TYPE _btnType, eMSG_BOX_TYPE _type, UnityAction _ok, UnityAction _cancel, string _title)
     {
         UIMsgBox box = msgBoxList[(int)_type];
         box.Open(_text, _btnType, _ok, _cancel, _title);
-        return box;
     }
 }

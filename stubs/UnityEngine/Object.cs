@@ -25,14 +25,14 @@ namespace UnityEngine
 
         internal Object Clone() { return (Object)MemberwiseClone(); }
 
-        /// <summary>A copy of a GameObject (or of a component's GameObject) with copies of its components and children; awake when active.</summary>
+        /// <summary>A copy of a GameObject with copies of its components and children; awake when active.</summary>
         public static Object Instantiate(Object original, Transform parent = null)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = (GameObject)original;
             GameObject copy = source.Copy(parent, source.name + "(Clone)");
             if (copy.activeInHierarchy)
                 copy.WakeUp();
-            return original is Component ? copy.m_components[source.m_components.IndexOf((Component)original)] : copy;
+            return copy;
         }
 
         public static void Destroy(Object obj)
@@ -245,7 +245,7 @@ namespace UnityEngine
             set { localRotation = null == m_parent ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
 
-        public Transform parent { get { return m_parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_parent; } }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index) { return m_children[index]; }
 
