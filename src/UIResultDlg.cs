@@ -166,13 +166,13 @@ public class UIResultDlg : MonoBehaviour
             //획득 가능 정보 이미지 출력.
             {
                 // An extra character offer needs three stars, an available character, and a first
-                // reward that was not already a character.
+                // reward, if any, that was not already a character.
                 if (m_starCount >= 3)
                 {
                     m_addReceiveCollectChar = GameBaseMgr.Instance.GetEnableReceiveCollectChar(GameBaseMgr.Instance.getMapRecord.type_kind, GameBaseMgr.Instance.getMapRecord.type_index);
                     if (m_addReceiveCollectChar > 0)
                     {
-                        if (reward.rewardType != eREWARD_TYPE.user)
+                        if (null == reward || reward.rewardType != eREWARD_TYPE.user)
                         {
                             btnAddReceive.gameObject.SetActive(true);
                         }

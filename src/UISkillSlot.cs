@@ -87,6 +87,7 @@ public class UISkillSlot : MonoBehaviour
                 {
                     //count has.
                     XcSingleton<GameInfoMgr>.Instance.gameData.AddSkill_time(-1);
+                    XcSingleton<GameInfoMgr>.Instance.gameData.Save();
                 }
                 else
                 {

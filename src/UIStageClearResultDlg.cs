@@ -94,7 +94,7 @@ public class UIStageClearResultDlg : MonoBehaviour
             bool isSaveGameData = false;
             // The reward is granted only on a first clear, when the stored stage index is at or
             // below this stage's index, and progress then moves to index + 1. With a stored 5,
-            // clearing stage 5 stores 6. Replaying stage 4 returns here.
+            // clearing stage 5 stores 6. Replaying stage 4 grants nothing.
             if (XcSingleton<GameInfoMgr>.Instance.gameData.getStageIdx <= GameBaseMgr.Instance.getMapRecord.type_index)
             {
                 isSaveGameData = true;
@@ -103,9 +103,7 @@ public class UIStageClearResultDlg : MonoBehaviour
             }
             else
             {
-                // This return also skips the ad popup, CloseBgm and the analytics event for an
-                // already-cleared stage.
-                return;
+                rrd = null;
             }
 
             if (null != rrd)

@@ -216,6 +216,14 @@ public class PlayTests : SceneTest
         scene.dragObject.OnDrag(new PointerEventData { delta = new Vector2(10.0f, -4.0f) });
         Run(0.25f);
         Assert.Equal(new Vector3(15.0f, 1.0f, 0.0f), view.localPosition);
+
+        // With a target set, the target moves and this object stays.
+        RectTransform map = new GameObject("map", typeof(RectTransform)).GetComponent<RectTransform>();
+        scene.dragObject.target = map;
+        scene.dragObject.OnDrag(new PointerEventData { delta = new Vector2(10.0f, -4.0f) });
+        Run(0.25f);
+        Assert.Equal(new Vector3(10.0f, -4.0f, 0.0f), map.localPosition);
+        Assert.Equal(new Vector3(15.0f, 1.0f, 0.0f), view.localPosition);
     }
 
     [Fact]

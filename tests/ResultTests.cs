@@ -59,6 +59,13 @@ public class ResultTests : SceneTest
         Assert.True(XcSingleton<GameInfoMgr>.Instance.collectData.IsCollect(3));
         Assert.False(result.btnAddReceive.gameObject.activeSelf);
 
+        // No three-star reward row: the offer still shows.
+        RewardRecordData row = GameBaseMgr.GetRewardRecordData(3, eMAP_KIND.normal, 1);
+        XcSingleton<TableMgr>.Instance.rewardList.Remove(row);
+        try { Load(1); Play(); FindAll(); }
+        finally { XcSingleton<TableMgr>.Instance.rewardList.Add(row); }
+        Assert.True(result.btnAddReceive.gameObject.activeSelf);
+
         // Too little gold: the store opens and the offer stays.
         Load(1);
         Play();
@@ -139,7 +146,9 @@ public class ResultTests : SceneTest
         Load(101);
         data.SetStageIdx(2);
         Play();
-        FindAll();
+        string ended = Log(FindAll);
+        Assert.Contains("[sound] bgm stopped", ended);
+        Assert.Contains("[analytics] event stage 1 success True", ended);
         Assert.Equal("0", clear.textTrap.text);
         Assert.Equal(0, data.getSkill_trap);
 

@@ -41,7 +41,7 @@ namespace uTools
         {
             var pos = cacheTarget.localPosition;
             var dest = pos + new Vector3(eventData.delta.x, eventData.delta.y);
-            uTweenPosition.Begin(this.gameObject, pos, dest, 0.02f);                        
+            uTweenPosition.Begin(cacheTarget.gameObject, pos, dest, 0.02f);                        
         }
     }
 }
