@@ -33,13 +33,13 @@ public class UIPlayDlg : MonoSingletonBase<UIPlayDlg>
 
     public void CloseIceAction() { CloseAction(iceAction, readyCount_ice); }
     public void CloseLightAction() { CloseAction(lightAction, readyCount_light); }
-    public void ClosePositionAction() { CloseAction(poisonAction, readyCount_poison); }
+    public void ClosePoisonAction() { CloseAction(poisonAction, readyCount_poison); }
 
     public void StopTrap()
     {
         CloseIceAction();
         CloseLightAction();
-        ClosePositionAction();
+        ClosePoisonAction();
     }
 
     public void CloseTimeOverWaring()
@@ -95,6 +95,6 @@ public class UIPlayDlg : MonoSingletonBase<UIPlayDlg>
         if (IsLightAction() && !readyCount_light.isOpen)
             CloseLightAction();
         if (IsPoisonAction() && !readyCount_poison.isOpen)
-            ClosePositionAction();
+            ClosePoisonAction();
     }
 }

@@ -79,7 +79,7 @@ public class UISkillSlot : MonoBehaviour
                 // Closes all three actions whichever one was open.
                 UIPlayDlg.instance.CloseIceAction();
                 UIPlayDlg.instance.CloseLightAction();
-                UIPlayDlg.instance.ClosePositionAction();
+                UIPlayDlg.instance.ClosePoisonAction();
                 SoundMgr.Instance.PlayEffectSound("sound/play_item");
                 break;
             case eSKILL_KIND.time:
