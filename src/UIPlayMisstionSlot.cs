@@ -96,7 +96,7 @@ public class UIPlayMisstionSlot : MonoBehaviour
         model_ani = model.GetComponentInChildren<Animation>();
         if (null == model_ani)
         {
-            Debug.LogError("UIMsisstionSlot::Open()[ null == Animation ]");
+            Debug.LogError("UIPlayMisstionSlot::Open()[ null == Animation ]");
             // Without an Animation the rotation setup below is skipped, so the slot keeps whatever
             // swing values it had before.
             return;

@@ -43,7 +43,7 @@ public class UIResultDlg : MonoBehaviour
     eSTATE m_state = eSTATE.none;
     float m_rank_score_time = 0.0f;
     float m_soundTime = 0.0f;
-    bool m_isPlayedSoudn = false;
+    bool m_isPlayedSound = false;
     bool m_success;
     int m_starCount;
     int m_addReceiveCollectChar = 0;
@@ -93,7 +93,7 @@ public class UIResultDlg : MonoBehaviour
         m_success = isSucc;
         m_starCount = starCount;
         m_soundTime = 0.0f;
-        m_isPlayedSoudn = false;
+        m_isPlayedSound = false;
 
         if (false == isSucc)
         {
@@ -328,7 +328,7 @@ public class UIResultDlg : MonoBehaviour
     void Update()
     {
         // The result sound plays once, just over one second after opening.
-        if (false == m_isPlayedSoudn)
+        if (false == m_isPlayedSound)
         {
             m_soundTime += Time.deltaTime;
 
@@ -346,7 +346,7 @@ public class UIResultDlg : MonoBehaviour
                     SoundMgr.Instance.PlayEffectSound("sound/play_result_fail");
                 }
 
-                m_isPlayedSoudn = true;
+                m_isPlayedSound = true;
             }
         }
 

@@ -45,7 +45,7 @@ public class UIStageClearResultDlg : MonoBehaviour
     }
 
     private float m_soundTime = 0f;
-    private bool m_isPlayedSoudn = false;
+    private bool m_isPlayedSound = false;
 
     private bool m_success = false;
 
@@ -71,7 +71,7 @@ public class UIStageClearResultDlg : MonoBehaviour
         m_success = success;
 
         m_soundTime = 0f;
-        m_isPlayedSoudn = false;
+        m_isPlayedSound = false;
 
 		for (int i = 0, max = this.success.Length; i < max; i++) 
 		{
@@ -324,7 +324,7 @@ public class UIStageClearResultDlg : MonoBehaviour
     {
         // Plays the result sound once, just over 1 second after Open, which resets the timer and
         // flag.
-        if (!m_isPlayedSoudn)
+        if (!m_isPlayedSound)
         {
             m_soundTime += Time.deltaTime;
             if (m_soundTime > 1f)
@@ -339,7 +339,7 @@ public class UIStageClearResultDlg : MonoBehaviour
                     SoundMgr.Instance.PlayEffectSound("sound/play_result_fail");
                 }
 
-                m_isPlayedSoudn = true;
+                m_isPlayedSound = true;
             }
         }
     }
