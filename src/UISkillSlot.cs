@@ -224,7 +224,37 @@ public class UISkillSlot : MonoBehaviour
     /// price and gold_nohave otherwise, and it is left unchanged when UIPlayDlg has no instance.
     /// </summary>
     private void ResetCost(){
-        if(m_resetUseCount == m_useCount)return;        long needGold = 0;        switch (skillKind)        {            case eSKILL_KIND.trap:                needGold = (long)XcSingleton<Define>.Instance.getSkill_trap_need * (long)m_useCount;                if (null != UIPlayDlg.instance)                {                    this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;                }                break;            case eSKILL_KIND.time:                needGold = (long)XcSingleton<Define>.Instance.getSkill_time_need * (long)m_useCount;                if (null != UIPlayDlg.instance)                {                    this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;                }                break;            case eSKILL_KIND.find:                needGold = (long)XcSingleton<Define>.Instance.getSkill_find_need * (long)m_useCount;                if (null != UIPlayDlg.instance)                {                    this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getGold >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;                }                break;            default:                break;        }        m_resetUseCount = m_useCount;        this.needGold.text = MathUtil.GetGoldText(needGold);    }
+        if(m_resetUseCount == m_useCount)return;
+        long needGold = 0;
+        switch (skillKind)
+        {
+            case eSKILL_KIND.trap:
+                needGold = (long)XcSingleton<Define>.Instance.getSkill_trap_need * (long)m_useCount;
+                if (null != UIPlayDlg.instance)
+                {
+                    this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;
+                }
+                break;
+            case eSKILL_KIND.time:
+                needGold = (long)XcSingleton<Define>.Instance.getSkill_time_need * (long)m_useCount;
+                if (null != UIPlayDlg.instance)
+                {
+                    this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;
+                }
+                break;
+            case eSKILL_KIND.find:
+                needGold = (long)XcSingleton<Define>.Instance.getSkill_find_need * (long)m_useCount;
+                if (null != UIPlayDlg.instance)
+                {
+                    this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getGold >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;
+                }
+                break;
+            default:
+                break;
+        }
+        m_resetUseCount = m_useCount;
+        this.needGold.text = MathUtil.GetGoldText(needGold);
+    }
 
 	void Awake()
     {
