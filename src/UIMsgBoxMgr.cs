@@ -27,7 +27,6 @@ public class UIMsgBoxMgr : MonoSingletonBase<UIMsgBoxMgr>
 
     public void OpenMsgBox(string _text, UIMsgBox.eBTN_TYPE _btnType, eMSG_BOX_TYPE _type, UnityAction _ok, UnityAction _cancel, string _title)
     {
-        UIMsgBox box = msgBoxList[(int)_type];
-        box.Open(_text, _btnType, _ok, _cancel, _title);
+        msgBoxList[(int)_type].Open(_text, _btnType, _ok, _cancel, _title);
     }
 }

@@ -70,7 +70,7 @@ public class UIPlayMisstionSlot : MonoBehaviour
     public void Open(StageSlot _slot)
     {
         m_state = eSTATE.IDLE;
-        mapwavedata = (_slot);
+        mapwavedata = _slot;
 
         if (null != model)
         {

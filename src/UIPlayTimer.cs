@@ -116,7 +116,7 @@ public class UIPlayTimer : MonoBehaviour {
             // Each icon is placed at its appear_percent along the bar, measured from the left edge
             // like the star marker.
             ResUtil.SetAttach(MonoSingletonBase<GameLogicMgr>.instance.curSelectDataList[i].icon.transform, transform);
-            MonoSingletonBase<GameLogicMgr>.instance.curSelectDataList[i].icon.transform.localPosition = new Vector3(-imgTimeRect.rect.width * 0.5f + (imgTimeRect.rect.width * MonoSingletonBase<GameLogicMgr>.instance.curSelectDataList[i].appear_percent), 0.0f, 0.0f); ;
+            MonoSingletonBase<GameLogicMgr>.instance.curSelectDataList[i].icon.transform.localPosition = new Vector3(-imgTimeRect.rect.width * 0.5f + (imgTimeRect.rect.width * MonoSingletonBase<GameLogicMgr>.instance.curSelectDataList[i].appear_percent), 0.0f, 0.0f);
         }
     }
 

@@ -65,7 +65,7 @@ public class UISkillSlot : MonoBehaviour
                 else
                 {
                     //gold use.
-                    needGold = (long)XcSingleton<Define>.Instance.getSkill_trap_need * (long)m_useCount;
+                    needGold = (long)XcSingleton<Define>.Instance.getSkill_trap_need * m_useCount;
                     if (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed < needGold)
                     {
                         //gold is not enough
@@ -92,7 +92,7 @@ public class UISkillSlot : MonoBehaviour
                 else
                 {
                     //gold use.
-                    needGold = (long)XcSingleton<Define>.Instance.getSkill_time_need * (long)m_useCount;
+                    needGold = (long)XcSingleton<Define>.Instance.getSkill_time_need * m_useCount;
                     if (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed < needGold)
                     {
                         //gold is not enough
@@ -151,7 +151,7 @@ public class UISkillSlot : MonoBehaviour
                 else
                 {
                     // Paid find is priced in gold, while trap and time are priced in seed.
-                    needGold = (long)XcSingleton<Define>.Instance.getSkill_find_need * (long)m_useCount;
+                    needGold = (long)XcSingleton<Define>.Instance.getSkill_find_need * m_useCount;
                     if (XcSingleton<GameInfoMgr>.Instance.gameData.getGold < needGold)
                     {
                         //gold is not enough
@@ -229,21 +229,21 @@ public class UISkillSlot : MonoBehaviour
         switch (skillKind)
         {
             case eSKILL_KIND.trap:
-                needGold = (long)XcSingleton<Define>.Instance.getSkill_trap_need * (long)m_useCount;
+                needGold = (long)XcSingleton<Define>.Instance.getSkill_trap_need * m_useCount;
                 if (null != UIPlayDlg.instance)
                 {
                     this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;
                 }
                 break;
             case eSKILL_KIND.time:
-                needGold = (long)XcSingleton<Define>.Instance.getSkill_time_need * (long)m_useCount;
+                needGold = (long)XcSingleton<Define>.Instance.getSkill_time_need * m_useCount;
                 if (null != UIPlayDlg.instance)
                 {
                     this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getSeed >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;
                 }
                 break;
             case eSKILL_KIND.find:
-                needGold = (long)XcSingleton<Define>.Instance.getSkill_find_need * (long)m_useCount;
+                needGold = (long)XcSingleton<Define>.Instance.getSkill_find_need * m_useCount;
                 if (null != UIPlayDlg.instance)
                 {
                     this.needGold.color = (XcSingleton<GameInfoMgr>.Instance.gameData.getGold >= needGold) ? UIPlayDlg.instance.skillSlotDlg.gold_have : UIPlayDlg.instance.skillSlotDlg.gold_nohave;

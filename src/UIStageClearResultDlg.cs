@@ -108,7 +108,7 @@ public class UIStageClearResultDlg : MonoBehaviour
 
             if (null != rrd)
             {
-                switch((eREWARD_TYPE)rrd.rewardType)
+                switch(rrd.rewardType)
                 {
                     case eREWARD_TYPE.gold:
                         if (null != textRewardGold)
@@ -221,7 +221,7 @@ public class UIStageClearResultDlg : MonoBehaviour
         SoundMgr.Instance.CloseBgm();
         // Reports the replay count minus one. OnClick_Replay raises the count after each paid
         // replay.
-        AnalyticsMgr.Instance.GameEventResult(GameBaseMgr.Instance.getMapRecord.type_index, success, (int)XcSingleton<Define>.Instance.replay_event_count - 1);
+        AnalyticsMgr.Instance.GameEventResult(GameBaseMgr.Instance.getMapRecord.type_index, success, XcSingleton<Define>.Instance.replay_event_count - 1);
 	}
 
     public void OnEventSave()
@@ -246,7 +246,7 @@ public class UIStageClearResultDlg : MonoBehaviour
     {
         // Cost is the replay count times the gold per replay. A count of 2 at 500 each costs 1000.
         // The count rises after the scene opens, so each replay costs more.
-        long needGold = (int)XcSingleton<Define>.Instance.replay_event_count * XcSingleton<Define>.Instance.need_replay_event_gold;
+        long needGold = XcSingleton<Define>.Instance.replay_event_count * XcSingleton<Define>.Instance.need_replay_event_gold;
 
         if (XcSingleton<GameInfoMgr>.Instance.gameData.getGold < needGold)
             return;
